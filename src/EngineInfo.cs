@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EngineInfo : MonoBehaviour
+{
+	public string EngineName;
+}

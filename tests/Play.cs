@@ -1,0 +1,38 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in's state is static: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Play
+{
+	// Loads a scene of the host with fresh prefs (and the given ones) and runs its first frame.
+	public static void Load(int scene, params (string key, object value)[] prefs)
+	{
+		Host.Register();
+		PlayerPrefs.DeleteAll();
+		UnityPlayer.Axes.Clear();
+		UnityPlayer.MousePosition = new Vector3();
+		UnityPlayer.MouseDown = false;
+		Screen.width = 1280;
+		Screen.height = 720;
+		LanguageManager.Instance.ChangeLanguage("en");
+		TrainController.Score = 0;
+		TrainController.GotPassengerScore = false;
+		foreach (var (key, value) in prefs)
+		{
+			if (value is int i) PlayerPrefs.SetInt(key, i);
+			else PlayerPrefs.SetString(key, (string)value);
+		}
+		UnityPlayer.Load(scene);
+		UnityPlayer.Frame(Host.FrameTime);
+	}
+
+	public static void Wait(float seconds)
+	{
+		for (float t = 0; t < seconds - 0.001f; t += Host.FrameTime) UnityPlayer.Frame(Host.FrameTime);
+	}
+
+	public static T Get<T>(string name) => Host.Find(name).GetComponent<T>();
+}
