@@ -270,7 +270,11 @@ public static class Host
 		{
 			case "wait": frames = Math.Max(1, (int)Math.Round(Number(w[1]) / FrameTime)); break;
 			case "key": UnityPlayer.KeysDown.Add(Enum.Parse<KeyCode>(w[1])); break;
-			case "button": UnityPlayer.Buttons.Add(rest); break;
+			case "button":
+				// Held until a script reads it, for half a second at most.
+				UnityPlayer.Buttons.Add(rest);
+				frames = 15;
+				break;
 			case "axis": UnityPlayer.Axes[string.Join(" ", w[1..^1])] = Number(w[^1]); break;
 			case "mouse":
 				UnityPlayer.MousePosition = new Vector3(Number(w[1]), Number(w[2]), 0);
@@ -300,7 +304,12 @@ public static class Host
 			default: throw new ArgumentException("unknown command " + w[0]);
 		}
 		int level = Application.loadedLevel;
-		for (int i = 0; i < frames && !UnityPlayer.QuitRequested; i++) UnityPlayer.Frame(FrameTime);
+		for (int i = 0; i < frames && !UnityPlayer.QuitRequested; i++)
+		{
+			UnityPlayer.Frame(FrameTime);
+			if (w[0] == "button" && UnityPlayer.Buttons.Count == 0) break;
+		}
+		UnityPlayer.Buttons.Clear();
 		// A scene loaded at the end of the last frame starts in the next one, as the player sees it.
 		if (Application.loadedLevel != level) UnityPlayer.Frame(FrameTime);
 	}

@@ -35,4 +35,16 @@ static class Play
 	}
 
 	public static T Get<T>(string name) => Host.Find(name).GetComponent<T>();
+
+	public static string Text(string name) => Get<UnityEngine.UI.Text>(name).text;
+
+	// Runs a host command and returns what it printed.
+	public static string Run(string command)
+	{
+		var output = new System.IO.StringWriter();
+		var console = System.Console.Out;
+		System.Console.SetOut(output);
+		try { Host.Run(command); } finally { System.Console.SetOut(console); }
+		return output.ToString();
+	}
 }

@@ -15,7 +15,9 @@ namespace UnityEngine
 		public static readonly List<GameObject> Objects = new List<GameObject>();
 
 		public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
+		// A pressed button stays held until a script has read it, as a real press outlasts a poll.
 		public static readonly HashSet<string> Buttons = new HashSet<string>();
+		internal static readonly HashSet<string> buttonsRead = new HashSet<string>();
 		public static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
 		public static readonly List<Touch> Touches = new List<Touch>();
 		public static Vector3 MousePosition;
@@ -66,8 +68,13 @@ namespace UnityEngine
 			{
 				if (r.frame < frame && r.due <= now + 1e-6 && routines.Remove(r) && r.owner) Step(r.owner, r.routine);
 			}
-			drawing = new List<string>();
-			foreach (var b in Live()) Call(b, "OnGUI");
+			// A click is an event pass of OnGUI before the repaint pass that is listed.
+			for (int pass = Clicked != null ? 0 : 1; pass < 2; pass++)
+			{
+				drawing = new List<string>();
+				foreach (var b in Live()) Call(b, "OnGUI");
+				Clicked = null;
+			}
 			Drawn = drawing;
 			foreach (var d in destroys.ToArray())
 			{
@@ -75,9 +82,9 @@ namespace UnityEngine
 			}
 			if (levelRequested is int next) Load(next);
 			KeysDown.Clear();
-			Buttons.Clear();
+			Buttons.ExceptWith(buttonsRead);
+			buttonsRead.Clear();
 			Touches.Clear();
-			Clicked = null;
 		}
 
 		internal static bool Control(string label)
