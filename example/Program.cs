@@ -179,9 +179,10 @@ public static class Host
 			Add<MeshRenderer>("DoorBlocker" + i, new Vector3(203, 1, 95 + 10 * i), null, "DoorBlocker").enabled = false;
 		}
 
-		var crane = Add<RailwayCrane>("Crane", new Vector3(210, 0, 80));
-		crane.crane = Make("CraneArm", new Vector3(210, 8, 80), crane.transform);
-		crane.craneHook = Make("CraneHook", new Vector3(215, 6, 80), crane.crane.transform);
+		// The hook hangs over the train at rot 0 and over the yard beside the track at rotMaxCrane.
+		var crane = Add<RailwayCrane>("Crane", new Vector3(206, 0, 90));
+		crane.crane = Make("CraneArm", new Vector3(206, 6, 90), crane.transform);
+		crane.craneHook = Make("CraneHook", new Vector3(200, 6, 90), crane.crane.transform);
 		crane.craneContainer = Make("Container", new Vector3(0, 1, 8), train.transform);
 		crane.cargoPrefab = Prefab("Crate", "trainCargo");
 		crane.rotMaxCrane = 90;
@@ -189,6 +190,7 @@ public static class Host
 		crane.Engine = engine;
 		crane.ToggleTrackButton = Make("ToggleTrackButton");
 		crane.CraneButton = Make("CraneButton");
+		crane.CraneButton.SetActive(false);
 
 		var control = Add<TrackControl>("TrackControl");
 		control.Walkers = Enumerable.Range(0, 2).Select(i => Add<SplineWalkerCon>("Walker" + i)).ToArray();
@@ -234,13 +236,16 @@ public static class Host
 		string s => s,
 		Mesh mesh when deep => mesh.name + " { " + string.Join("; ", Members(mesh).Select(m => m.name + " = " + Format(m.value, false))) + " }",
 		UnityEngine.Object o => o ? o.name : "null",
+		// Finer than Unity's one decimal, so that small turns and scales can be read.
+		Vector3 v => string.Format(CultureInfo.InvariantCulture, "({0:0.###}, {1:0.###}, {2:0.###})", v.x, v.y, v.z),
+		Quaternion q => string.Format(CultureInfo.InvariantCulture, "({0:0.###}, {1:0.###}, {2:0.###}, {3:0.###})", q.x, q.y, q.z, q.w),
 		IEnumerable list => "[" + string.Join(", ", list.Cast<object>().Select(item => Format(item, false))) + "]",
 		_ => Convert.ToString(value, CultureInfo.InvariantCulture)
 	};
 
 	static void Show(GameObject o)
 	{
-		Console.WriteLine(o.name + ": active " + o.activeInHierarchy + ", position " + o.transform.position + ", rotation " + o.transform.rotation);
+		Console.WriteLine(o.name + ": active " + o.activeInHierarchy + ", position " + Format(o.transform.position) + ", rotation " + Format(o.transform.rotation));
 		foreach (var c in o.GetComponentsInChildren(typeof(Component)).Where(c => c.gameObject == o))
 		{
 			Console.WriteLine("  " + c.GetType().Name + ": " + string.Join("; ", Members(c).Select(m => m.name + " = " + Format(m.value))));
@@ -298,7 +303,7 @@ public static class Host
 				foreach (string pref in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt"))) Console.WriteLine(pref);
 				break;
 			case "list":
-				foreach (var o in UnityPlayer.Objects.Where(o => o.activeInHierarchy)) Console.WriteLine(o.name + " " + o.transform.position);
+				foreach (var o in UnityPlayer.Objects.Where(o => o.activeInHierarchy)) Console.WriteLine(o.name + " " + Format(o.transform.position));
 				break;
 			case "show": Show(Find(rest)); break;
 			default: throw new ArgumentException("unknown command " + w[0]);

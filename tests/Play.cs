@@ -29,9 +29,10 @@ static class Play
 		UnityPlayer.Frame(Host.FrameTime);
 	}
 
+	// Runs frames for that long, at least one.
 	public static void Wait(float seconds)
 	{
-		for (float t = 0; t < seconds - 0.001f; t += Host.FrameTime) UnityPlayer.Frame(Host.FrameTime);
+		for (int i = 0; i < System.Math.Max(1, System.Math.Round(seconds / Host.FrameTime)); i++) UnityPlayer.Frame(Host.FrameTime);
 	}
 
 	public static T Get<T>(string name) => Host.Find(name).GetComponent<T>();

@@ -120,13 +120,24 @@ namespace UnityEngine
 
 	public class Transform : Component
 	{
-		public Vector3 position;
+		Vector3 worldPosition;
 		public Quaternion rotation = Quaternion.identity;
 		public Vector3 localScale = new Vector3(1, 1, 1);
 		internal List<Transform> children = new List<Transform>();
 		Transform parentTransform;
 
-		// No parent-space maths: the local rotation is the rotation.
+		// Children move with their parent; no parent-space maths for rotations.
+		public Vector3 position
+		{
+			get => worldPosition;
+			set
+			{
+				Vector3 delta = value - worldPosition;
+				worldPosition = value;
+				foreach (var child in children) child.position += delta;
+			}
+		}
+
 		public Quaternion localRotation { get => rotation; set => rotation = value; }
 
 		public Transform parent
@@ -153,8 +164,14 @@ namespace UnityEngine
 				* Quaternion.AngleAxis(MathF.Asin(d.y / d.magnitude) * 180 / MathF.PI, Vector3.left);
 		}
 
-		public void Rotate(Vector3 eulers) =>
-			rotation = rotation * Quaternion.AngleAxis(eulers.y, Vector3.up) * Quaternion.AngleAxis(-eulers.x, Vector3.left) * Quaternion.AngleAxis(eulers.z, Vector3.forward);
+		// Turns in local space; the children swing round this transform.
+		public void Rotate(Vector3 eulers)
+		{
+			Quaternion old = rotation;
+			rotation = old * Quaternion.AngleAxis(eulers.y, Vector3.up) * Quaternion.AngleAxis(-eulers.x, Vector3.left) * Quaternion.AngleAxis(eulers.z, Vector3.forward);
+			Quaternion turn = rotation * new Quaternion(-old.x, -old.y, -old.z, old.w);
+			foreach (var child in children) child.position = worldPosition + turn * (child.position - worldPosition);
+		}
 
 		public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
 	}
