@@ -211,7 +211,7 @@ public class RouteTests
 	}
 
 	[Theory]
-	[InlineData("mouse 5 360", 0)]
+	[InlineData("mouse 110 360", 0)]
 	[InlineData("mouse 1270 360", 0)]
 	[InlineData("mouse 640 10", 0)]
 	[InlineData("mouse 640 700", 0)]
