@@ -39,13 +39,14 @@ namespace UnityEngine
 
 		public static void Load(int index)
 		{
+			Action build = Scenes[index].build;
 			foreach (var o in Objects.ToArray()) DestroyNow(o);
 			routines.Clear();
 			destroys.Clear();
 			levelRequested = null;
 			level = index;
 			building = true;
-			Scenes[index].build();
+			build();
 			building = false;
 			foreach (var o in Objects.ToArray()) Wake(o);
 		}
