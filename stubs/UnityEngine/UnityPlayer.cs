@@ -90,8 +90,9 @@ namespace UnityEngine
 
 		internal static bool Control(string label)
 		{
-			drawing.Add(label.Trim());
-			return Clicked != null && Clicked == label.Trim();
+			label = label.Trim();
+			drawing.Add(label);
+			return Clicked == label;
 		}
 
 		// Runs a coroutine up to its next yield: null waits a frame, WaitForSeconds game time.
