@@ -276,9 +276,9 @@ public static class Host
 			case "wait": frames = Math.Max(1, (int)Math.Round(Number(w[1]) / FrameTime)); break;
 			case "key": UnityPlayer.KeysDown.Add(Enum.Parse<KeyCode>(w[1])); break;
 			case "button":
-				// Held until a script reads it, for half a second at most.
+				// A normal press: held for 0.2 s, then let go for 0.2 s.
 				UnityPlayer.Buttons.Add(rest);
-				frames = 15;
+				frames = 12;
 				break;
 			case "axis": UnityPlayer.Axes[string.Join(" ", w[1..^1])] = Number(w[^1]); break;
 			case "mouse":
@@ -311,8 +311,8 @@ public static class Host
 		int level = Application.loadedLevel;
 		for (int i = 0; i < frames && !UnityPlayer.QuitRequested; i++)
 		{
+			if (w[0] == "button" && i == 6) UnityPlayer.Buttons.Clear();
 			UnityPlayer.Frame(FrameTime);
-			if (w[0] == "button" && UnityPlayer.Buttons.Count == 0) break;
 		}
 		UnityPlayer.Buttons.Clear();
 		// A scene loaded at the end of the last frame starts in the next one, as the player sees it.

@@ -62,7 +62,7 @@ public class GoogleLeaderBoards : MonoBehaviour
 
 		// Metric stays on unless a stored "Metric" value exists and is something other than
 		// "True", which switches the distance to miles.
-		if (PlayerPrefs.GetString ("Metric") != null) {
+		if (PlayerPrefs.HasKey ("Metric")) {
 			if (PlayerPrefs.GetString ("Metric") == "True") {
 				Metric = true;
 			} else {

@@ -50,7 +50,7 @@ public class Menu3D : MonoBehaviour {
 
 		// Only these six codes are applied. Any other stored value leaves the manager's current
 		// language as it is.
-		if (PlayerPrefs.GetString("Lang") != null) {
+		if (PlayerPrefs.HasKey("Lang")) {
 			if (PlayerPrefs.GetString("Lang") == "pl") {
 				thisLanguageManager.ChangeLanguage(PlayerPrefs.GetString("Lang"));
 			} else if (PlayerPrefs.GetString("Lang") == "de") {
@@ -71,8 +71,9 @@ public class Menu3D : MonoBehaviour {
 		}
 
 
-		// First-run defaults. Keys the player has already set are left alone.
-		if (!PlayerPrefs.HasKey("PerformanceLevel")) {
+		// First-run defaults. Keys the player has already set are left alone, and quality is left
+		// to the memory tiers below on devices of 1024 MB or less.
+		if (!PlayerPrefs.HasKey("PerformanceLevel") && SystemInfo.systemMemorySize > 1024) {
 			QualitySettings.SetQualityLevel(3, false);
 			PlayerPrefs.SetString("PerformanceLevel", "High");
 		}

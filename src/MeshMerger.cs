@@ -105,6 +105,10 @@ public class MeshMerger : MonoBehaviour {
 		mesh.triangles = triangles;
 		mesh.bindposes = bindPoses;
 		
+		// An object holds one renderer, so this object's own, disabled above, makes way.
+		if(GetComponent<MeshRenderer>()){
+			DestroyImmediate(GetComponent<MeshRenderer>());
+		}
 		SkinnedMeshRenderer renderer1 = this.gameObject.AddComponent(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer;
 		renderer1.sharedMesh = mesh;
 		renderer1.bones = bones;

@@ -27,6 +27,7 @@ public class Options : MonoBehaviour
 	public GUISkin CustomSkin;
 	int controlIndex = 0;
     bool ControllerWaiting = false;
+    bool Fire1Held = false;
 	
 	public void Start(){
 	    thisLanguageManager = LanguageManager.Instance;
@@ -52,7 +53,7 @@ public class Options : MonoBehaviour
 			}
 		}
 		
-		if(PlayerPrefs.GetString("PerformanceLevel") != null)
+		if(PlayerPrefs.HasKey("PerformanceLevel"))
 		{
 			PerformanceLevel = PlayerPrefs.GetString("PerformanceLevel");
 		}else{
@@ -76,7 +77,7 @@ public class Options : MonoBehaviour
 			}
 		}
 		
-		if(PlayerPrefs.GetString("Metric") != null){
+		if(PlayerPrefs.HasKey("Metric")){
 			if(PlayerPrefs.GetString("Metric") == "True"){
 				Metric = true;
 			} else {
@@ -84,7 +85,7 @@ public class Options : MonoBehaviour
 			}
 		}
 		
-		if(PlayerPrefs.GetString("Slider") != null){
+		if(PlayerPrefs.HasKey("Slider")){
 			if(PlayerPrefs.GetString("Slider") == "True"){
 				SliderEnabled = true;
 			} else {
@@ -135,7 +136,8 @@ public class Options : MonoBehaviour
 
 	public void CaptureController()
 	{
-	    if (Input.GetButton("Fire1"))
+	    // A press acts once, when it is first seen held.
+	    if (Input.GetButton("Fire1") && !Fire1Held)
 		{
 		    // controlIndex matches the control names set with SetNextControlName in OnGUI: 1
 		    // quality, 2 crashes, 3 units, 4 language, 5 leaderboards, 6 opposite train, 7 slider,
@@ -202,6 +204,7 @@ public class Options : MonoBehaviour
 		      Application.LoadLevel(0);
 			}
 		}
+		Fire1Held = Input.GetButton("Fire1");
 		
 	    if (Input.GetButton("Fire7"))
 		{

@@ -15,8 +15,7 @@ public class TrackControl : MonoBehaviour {
 	void Update () {
         foreach (SplineWalkerCon EachWalker in Walkers)
         {
-            // Walkers or splines left unassigned are skipped here, though the track loop in OnGUI
-            // has no such check.
+            // Walkers or splines left unassigned are skipped here, as walkers are in OnGUI.
             if (EachWalker && EachWalker.Spline)
             {
                 if (EachWalker.Spline.Closed)
@@ -46,6 +45,10 @@ public class TrackControl : MonoBehaviour {
 
         foreach (SplineWalkerCon EachWalker in Walkers)
         {
+            if (!EachWalker)
+            {
+                continue;
+            }
             switch (mPreferredTrack)
             {
                 case (0) :

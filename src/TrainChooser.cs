@@ -17,6 +17,7 @@ public class TrainChooser : MonoBehaviour
     /// </summary>
     private int EngineIndex = 9;
     private int LevelRequested = 1;
+    private bool StickPushed = false;
 	
 	void Start()
 	{
@@ -164,36 +165,37 @@ public class TrainChooser : MonoBehaviour
     /// </summary>
     private void CaptureController()
     {
-        // GetButton is true on every held frame, so holding a button steps or loads repeatedly.
-        if (Input.GetButton("Fire1"))
+        // GetButtonDown is true in the first held frame only, so each press steps or loads once.
+        if (Input.GetButtonDown("Fire1"))
         {
             LoadNextLevel();
         }
 
-        if (Input.GetButton("Fire5"))
+        if (Input.GetButtonDown("Fire5"))
         {
             Prev();
         }
 
-        if (Input.GetButton("Fire6"))
+        if (Input.GetButtonDown("Fire6"))
         {
             Next();
         }
 
-        if (Input.GetButton("Fire7"))
+        if (Input.GetButtonDown("Fire7"))
         {
             LoadMainMenu();
         }
 
-        // Stick push past half travel steps once per frame while held.
-        if (Input.GetAxis("Vertical3") > 0.5f)
+        // Stick push past half travel steps once, until the stick comes back.
+        if (Input.GetAxis("Vertical3") > 0.5f && !StickPushed)
         {
             Next();
         }
-        if (Input.GetAxis("Vertical3") < -0.5f)
+        if (Input.GetAxis("Vertical3") < -0.5f && !StickPushed)
         {
             Prev();
         }
+        StickPushed = Input.GetAxis("Vertical3") > 0.5f || Input.GetAxis("Vertical3") < -0.5f;
     }
 	
 	public void Prev()

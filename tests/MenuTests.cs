@@ -20,6 +20,23 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void MenuFirstStartQualityFollowsTheMemory()
+	{
+		foreach (var (megabytes, name, level) in new[] { (500UL, "Very Low", 0), (768UL, "Low", 1) })
+		{
+			System.AppContext.SetData("GCHeapHardLimit", megabytes << 20);
+			System.GC.RefreshMemoryLimit();
+			try { Play.Load(0); }
+			finally
+			{
+				System.AppContext.SetData("GCHeapHardLimit", 0UL);
+				System.GC.RefreshMemoryLimit();
+			}
+			Assert.Equal((name, level), (PlayerPrefs.GetString("PerformanceLevel"), QualitySettings.GetQualityLevel()));
+		}
+	}
+
+	[Fact]
 	public void MenuKeepsStoredSettingsAndLanguage()
 	{
 		Play.Load(0, ("Lang", "de"), ("PerformanceLevel", "Low"), ("CurrentLevel", 3));
@@ -87,6 +104,13 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void OptionsFirstLaunchShowsTheDefaults()
+	{
+		Play.Load(9);
+		Assert.Equal(new[] { "Quality: Low", "Derailment: On", "Units: Metric", "English", "Speed Control: Slider", "Opposite Train: Off", "Back", "Speed: Real", "Leaderboards: On" }, UnityPlayer.Drawn);
+	}
+
+	[Fact]
 	public void OptionsTogglesAreStoredAtOnce()
 	{
 		Play.Load(9, ("Metric", "True"), ("Leaderboards", "False"));
@@ -123,7 +147,12 @@ public class MenuTests
 		while (GUI.GetNameOfFocusedControl() != "3") Play.Run("wait 0.03");
 		Play.Run("axis Vertical3 0");
 		Play.Run("button Fire1");
-		Assert.Equal(("Low", "True"), (PlayerPrefs.GetString("PerformanceLevel"), PlayerPrefs.GetString("Metric")));
+		Assert.Equal(("Low", "False"), (PlayerPrefs.GetString("PerformanceLevel"), PlayerPrefs.GetString("Metric")));
+		// A press held over two polls acts once.
+		UnityPlayer.Buttons.Add("Fire1");
+		Play.Wait(8 / 30f);
+		UnityPlayer.Buttons.Clear();
+		Assert.Equal("True", PlayerPrefs.GetString("Metric"));
 		Play.Run(leave);
 		Assert.Equal(0, Application.loadedLevel);
 	}
@@ -164,6 +193,17 @@ public class MenuTests
 		Assert.Equal(engines.Select(i => "Engine " + i), steps.Split(' ').Select(step => { Play.Run("call TrainChooser " + step); return Play.Text("TrainName"); }));
 	}
 
+	[Fact]
+	public void ChooserStepsOncePerPressOrPush()
+	{
+		Play.Load(11, ("LevelRequested", 2));
+		foreach (var (input, engine) in new[] { ("button Fire6", 46), ("button Fire5", 45), ("axis Vertical3 1", 46), ("wait 0.3", 46), ("axis Vertical3 0", 46), ("axis Vertical3 -1", 45) })
+		{
+			Play.Run(input);
+			Assert.Equal("Engine " + engine, Play.Text("TrainName"));
+		}
+	}
+
 	[Theory]
 	[InlineData(5, "Next", 50)]
 	[InlineData(1, "Prev Prev Prev", 31)]
@@ -188,9 +228,10 @@ public class MenuTests
 	[Theory]
 	[InlineData("True", "Distance:100 km")]
 	[InlineData("False", "Distance:62 mi")]
+	[InlineData(null, "Distance:100 km")]
 	public void ScoreScreenShowsTheStoredRun(string metric, string distance)
 	{
-		Play.Load(14, ("Score", 120), ("Crashes", 2), ("DistanceTraveled", 100), ("Metric", metric));
+		Play.Load(14, new (string, object)[] { ("Score", 120), ("Crashes", 2), ("DistanceTraveled", 100), ("Metric", metric) }.Where(p => p.Item2 != null).ToArray());
 		Assert.Equal(new[] { "Score:120", "Crashes:2", distance }, new[] { "Score", "Crashes", "Distance" }.Select(Play.Text));
 		Assert.Equal(new[] { "Share" }, UnityPlayer.Drawn);
 		Assert.EndsWith("Leaderboard LEADERBOARD_ID_PLACEHOLDER: 120\n", Play.Run("click Share"));

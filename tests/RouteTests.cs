@@ -251,6 +251,13 @@ public class RouteTests
 		Assert.False(Play.Get<MeshRenderer>("BodyPart0").enabled);
 		Assert.False(Play.Get<MeshRenderer>("BodyPart1").enabled);
 		Assert.Equal("Paint", skinned.material.name);
+		// An object with a mesh of its own is merged too.
+		var shell = new GameObject("Shell");
+		shell.AddComponent<MeshFilter>().mesh = new Mesh { vertices = new Vector3[3], triangles = new[] { 0, 1, 2 } };
+		shell.AddComponent<MeshRenderer>().material = new Material { name = "Shell" };
+		shell.AddComponent<MeshMerger>().meshFilters = new MeshFilter[0];
+		Play.Wait(0);
+		Assert.Equal(("Shell", 3), (shell.GetComponent<Renderer>().material.name, shell.GetComponent<SkinnedMeshRenderer>().sharedMesh.vertices.Length));
 	}
 
 	[Fact]

@@ -27,15 +27,10 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) => UnityPlayer.Touches[index];
 		public static bool GetKeyDown(KeyCode key) => UnityPlayer.KeysDown.Contains(key);
 		public static float GetAxis(string axisName) => UnityPlayer.Axes.TryGetValue(axisName, out float v) ? v : 0;
-		public static bool GetButton(string buttonName)
-		{
-			if (!UnityPlayer.Buttons.Contains(buttonName)) return false;
-			UnityPlayer.buttonsRead.Add(buttonName);
-			return true;
-		}
+		public static bool GetButton(string buttonName) => UnityPlayer.Buttons.Contains(buttonName);
 
-		// A press is held only until it is read, so it is down whenever it is held.
-		public static bool GetButtonDown(string buttonName) => GetButton(buttonName);
+		// Down in the first frame of a hold only.
+		public static bool GetButtonDown(string buttonName) => GetButton(buttonName) && !UnityPlayer.buttonsBefore.Contains(buttonName);
 		public static bool GetMouseButton(int button) => button == 0 && UnityPlayer.MouseDown;
 		public static string[] GetJoystickNames() => UnityPlayer.JoystickNames;
 	}

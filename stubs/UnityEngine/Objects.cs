@@ -22,6 +22,7 @@ namespace UnityEngine
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		public static void Destroy(Object obj, float t = 0) => UnityPlayer.destroys.Add((obj, UnityPlayer.now + t));
+		public static void DestroyImmediate(Object obj) => UnityPlayer.DestroyNow(obj);
 
 		public static Object Instantiate(Object original) => Instantiate(original, ((GameObject)original).transform.position, ((GameObject)original).transform.rotation);
 
@@ -70,6 +71,8 @@ namespace UnityEngine
 
 		public Component AddComponent(Type componentType)
 		{
+			// One renderer an object, as in Unity: a second is not added.
+			if (typeof(Renderer).IsAssignableFrom(componentType) && GetComponent<Renderer>() != null) return null;
 			var c = (Component)Activator.CreateInstance(componentType);
 			c.gameObject = this;
 			c.name = name;

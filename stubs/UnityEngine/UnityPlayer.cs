@@ -15,9 +15,9 @@ namespace UnityEngine
 		public static readonly List<GameObject> Objects = new List<GameObject>();
 
 		public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
-		// A pressed button stays held until a script has read it, as a real press outlasts a poll.
+		// The buttons held now, and those held in the last frame.
 		public static readonly HashSet<string> Buttons = new HashSet<string>();
-		internal static readonly HashSet<string> buttonsRead = new HashSet<string>();
+		internal static readonly HashSet<string> buttonsBefore = new HashSet<string>();
 		public static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
 		public static readonly List<Touch> Touches = new List<Touch>();
 		public static Vector3 MousePosition;
@@ -83,8 +83,8 @@ namespace UnityEngine
 			}
 			if (levelRequested is int next) Load(next);
 			KeysDown.Clear();
-			Buttons.ExceptWith(buttonsRead);
-			buttonsRead.Clear();
+			buttonsBefore.Clear();
+			buttonsBefore.UnionWith(Buttons);
 			Touches.Clear();
 		}
 
@@ -119,7 +119,7 @@ namespace UnityEngine
 			foreach (var child in o.transform.children.ToArray()) Wake(child.gameObject);
 		}
 
-		static void DestroyNow(Object obj)
+		internal static void DestroyNow(Object obj)
 		{
 			if (obj is GameObject o)
 			{
