@@ -109,9 +109,9 @@ public class MeshMerger : MonoBehaviour {
 		if(GetComponent<MeshRenderer>()){
 			DestroyImmediate(GetComponent<MeshRenderer>());
 		}
-		SkinnedMeshRenderer renderer1 = this.gameObject.AddComponent(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer;
-		renderer1.sharedMesh = mesh;
-		renderer1.bones = bones;
+		SkinnedMeshRenderer skinnedRenderer = this.gameObject.AddComponent(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer;
+		skinnedRenderer.sharedMesh = mesh;
+		skinnedRenderer.bones = bones;
 		GetComponent<Renderer>().material = material;
 	}
 }

@@ -34,48 +34,48 @@ public class MouseLook : MonoBehaviour {
 		theMousePosition = Input.mousePosition;
 		Rect ShotRect = GUIHelper.screenRect (0.02f, 0.65f, 0.09f, 0.09f);
 
-		float TopWidth = 22;
-		float BottomWidth = 30;
+		float LeftEdge = 22;
+		float TopRowHeight = 30;
 
 		if (Screen.width > 1200) {
-			TopWidth = ShotRect.x + 88 + 4;
-			BottomWidth = 60;
+			LeftEdge = ShotRect.x + 88 + 4;
+			TopRowHeight = 60;
 		} else 	if (Screen.width >= 800) {
-			TopWidth = ShotRect.x + 44 + 2;
-			BottomWidth = 60;
+			LeftEdge = ShotRect.x + 44 + 2;
+			TopRowHeight = 60;
 		}  else {
-			TopWidth = ShotRect.x + 23;
-			BottomWidth = 30;
+			LeftEdge = ShotRect.x + 23;
+			TopRowHeight = 30;
 		}
 				
 		int MenuWidth = (Screen.width - 20) / 6;
 		int MenuHeight = (Screen.height - 20) / 6;
-		BottomWidth = MenuHeight;
+		TopRowHeight = MenuHeight;
 
-		float LeftWidth = Screen.width - (MenuWidth / 2);
-		float BottomHeight = Screen.height - MenuHeight;
+		float RightEdge = Screen.width - (MenuWidth / 2);
+		float HeightAboveBottomRow = Screen.height - MenuHeight;
 
-		if (theMousePosition.x < TopWidth) 
+		if (theMousePosition.x < LeftEdge) 
 		{ 
 			return; 	
 		}
 
 	
-		if (theMousePosition.x > LeftWidth) 
+		if (theMousePosition.x > RightEdge) 
 		{ 
 			return; 	
 		}
 
 
-		// Screen.height - BottomHeight equals MenuHeight. At a height of 1080, MenuHeight is
-		// (1080-20)/6 = 176, so rotation is accepted only for y between 176 and 904.
-		if (theMousePosition.y < Screen.height - BottomHeight)
+		// Screen.height - HeightAboveBottomRow equals MenuHeight. At a height of 1080, MenuHeight
+		// is (1080-20)/6 = 176, so rotation is accepted only for y between 176 and 904.
+		if (theMousePosition.y < Screen.height - HeightAboveBottomRow)
 		{ 
 			return; 	
 		}
 
 
-		if (theMousePosition.y > Screen.height - BottomWidth) 
+		if (theMousePosition.y > Screen.height - TopRowHeight) 
 		{ 	
 			return; 
 		}
