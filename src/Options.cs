@@ -432,7 +432,7 @@ public class Options : MonoBehaviour
 		
 		// Focuses the control whose name is the number in controlIndex, so gamepad navigation
 		// shows on the same buttons.
-		GUI.FocusControl(controlIndex+""+String.Empty);
+		GUI.FocusControl(controlIndex+String.Empty);
 		
 	}
 	

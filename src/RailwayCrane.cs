@@ -90,7 +90,7 @@ public class RailwayCrane : MonoBehaviour {
 		    // the reverse of loading.
 		    if(!cargo && rot <= 0f){
 		    	// Throws an exception if no crate is tagged trainCargo.
-		    	cargo = (GetClosestCargo (GameObject.FindGameObjectsWithTag("trainCargo"))).gameObject;
+		    	cargo = GetClosestCargo (GameObject.FindGameObjectsWithTag("trainCargo")).gameObject;
 				cargo.transform.position = craneHook.transform.position;
 				cargo.transform.parent = craneHook.transform;
 				cargo.GetComponent<Rigidbody>().useGravity = false;
