@@ -72,12 +72,7 @@ public class Menu3D : MonoBehaviour {
 
 
 		// First-run defaults. Keys the player has already set are left alone, and quality is left
-		// to the memory tiers below on devices of 1024 MB or less.
-		if (!PlayerPrefs.HasKey("PerformanceLevel") && SystemInfo.systemMemorySize > 1024) {
-			QualitySettings.SetQualityLevel(3, false);
-			PlayerPrefs.SetString("PerformanceLevel", "High");
-		}
-
+		// to the memory tiers below.
 		if (!PlayerPrefs.HasKey("Slider")) {
 			PlayerPrefs.SetString("Slider", "True");
 		}
