@@ -311,7 +311,7 @@ public static class Host
 		int level = Application.loadedLevel;
 		for (int i = 0; i < frames && !UnityPlayer.QuitRequested; i++)
 		{
-			if (w[0] == "button" && i == 6) UnityPlayer.Buttons.Clear();
+			if (w[0] == "button" && i == frames / 2) UnityPlayer.Buttons.Clear();
 			UnityPlayer.Frame(FrameTime);
 		}
 		UnityPlayer.Buttons.Clear();
